@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class LookAtMe : MonoBehaviour {
+
+    public GamePlayManager gpm;
+
+	void Start () {
+		
+	}
+}
