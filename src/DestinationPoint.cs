@@ -296,8 +296,6 @@ public class DestinationPoint : MonoBehaviour {
 					gpm.radialProgressBar.SetActive(true);
 					gpm.loadingBar.gameObject.GetComponent<Image>().fillAmount += Time.deltaTime * 0.1f;
 
-					// showRocks is invoked by name and is not defined in this class. Invoke needs
-					// the method to exist on this component to run.
 					if (gpm.loadingBar.gameObject.GetComponent<Image>().fillAmount >= 1f && !oneTimeCheck) {
 						Invoke("showRocks", 0.6f);
 						oneTimeCheck = true;
@@ -403,6 +401,27 @@ public class DestinationPoint : MonoBehaviour {
 		if (gameObject.tag == "stone" && other.gameObject.tag == "scoop") {
 		}
     }
+
+	public void showRocks() {
+		cutterParticles.SetActive(false);
+		drillerParticles.SetActive(false);
+		gpm.radialProgressBar.SetActive(false);
+		gpm.loadingBar.gameObject.GetComponent<Image>().fillAmount = 0f;
+		objHide.SetActive(true);
+		objHide.transform.parent = null;
+		nextDestination.SetActive(true);
+		gameObject.SetActive(false);
+		GameConstants.parkingCount++;
+	}
+
+	public void level2DumpTruck() {
+		gpm.ca.bullDozer.SetActive(false);
+		gpm.player = gpm.ca.dumpTruck;
+        GameConstants.activeCharacter = 3;
+        gpm.ca.dumpTruck.SetActive(true);
+        gpm.mainCam.GetComponent<RCC_Camera>().SetPlayerCar(gpm.ca.dumpTruck);
+        nextDestination.SetActive(true);
+	}
 
 	public void level3DumpTruck() {
 		gpm.dialogScript.showDialogBox("Now Drive the Dump Truck and then Drop Stone Gravel to Old Road");

@@ -222,6 +222,35 @@ public class GamePlayManager : MonoBehaviour
         }
     }
     /// <summary>
+    /// The cutter and driller buttons: while a tool is on, a stone held in a tool fills the bar.
+    /// </summary>
+    public void toggleCutter(bool val)
+    {
+        if (val)
+        {
+            GameConstants.cutterCheck = true;
+            cutterSound.Play();
+        }
+        else
+        {
+            GameConstants.cutterCheck = false;
+            cutterSound.Stop();
+        }
+    }
+    public void toggleDriller(bool val)
+    {
+        if (val)
+        {
+            GameConstants.drillerCheck = true;
+            drillSound.Play();
+        }
+        else
+        {
+            GameConstants.drillerCheck = false;
+            drillSound.Stop();
+        }
+    }
+    /// <summary>
     /// After each call, steeringCheck is the opposite of useSteeringWheelForSteering.
     /// </summary>
     public void changeControls()
@@ -593,7 +622,7 @@ public class GamePlayManager : MonoBehaviour
         // already points at the next level afterwards.
         if (!GameConstants.isLevelComplete) {
             listener.enabled = false;
-            Analytics.LogLevelComplete (GameConstants.activeLevel - 1);
+            Analytics.LogLevelComplete (GameConstants.activeLevel);
             levelCompletePanel.SetActive (true);
             nextLevel ();
             toggleRatePanel (true);
