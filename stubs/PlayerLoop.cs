@@ -41,6 +41,7 @@ namespace UnityEngine
             foreach (var o in objects) o.destroyed = true;
             objects.Clear(); invokes.Clear(); destroys.Clear(); coroutines.Clear(); contacts.Clear();
             loading = null;
+            Debug.last = null;
             sceneName = name;
             sceneBuilder(name);
             WakeUp();

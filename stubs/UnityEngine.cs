@@ -217,9 +217,9 @@ namespace UnityEngine
 
     public static class Debug
     {
-        static string last;
+        internal static string last;
 
-        /// <summary>Prints to standard output; a line that repeats the one before is collapsed, as Unity's console can.</summary>
+        /// <summary>Prints to standard output; a line that repeats the one before in the same scene is collapsed, as Unity's console can.</summary>
         public static void Log(object message)
         {
             var line = message?.ToString();
