@@ -128,7 +128,8 @@ public class DestinationPointTests : Play
         Get("basket.dumperParticles").SetActive(true);
         Run("trigger basket truck", "wait 0.06");
         Assert.False(Shown("basket.dumperParticles"));
-        Get("CraneAnimations.dumpTruckParticles").SetActive(true);
+        Run("trigger street stand", "wait 0.04");
+        Assert.True(Shown("CraneAnimations.dumpTruckParticles"));
         Run("click DestinationPoint.test");
         Assert.False(Shown("CraneAnimations.dumpTruckParticles"));
     }

@@ -152,7 +152,7 @@ public class LevelScriptTests : Play
     public void Test_screen_logs_when_enabled_and_disabled()
     {
         Assert.Contains("Screen Enabled", Run("spawn m screen MyTest", "wait 0.02"));
-        Get("m").SetActive(false);
-        Assert.Contains("Screen Disabled", Run());
+        Assert.DoesNotContain("Screen Disabled", Run());
+        Assert.Contains("Screen Disabled", Run("click MainMenu.toLevelSelection", "wait 0.02"));
     }
 }
