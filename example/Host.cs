@@ -43,7 +43,7 @@ public static class Host
                 if (a != null && b != null) PlayerLoop.Touch(a, b, w[0] == "trigger", w.Length > 3 ? Number(w[3]) : 0);
                 break;
             case "set":
-                var field = Type(w[2].Split('.')[0])?.GetField(w[2].Split('.')[1]);
+                var field = Type(w[2].Split('.')[0]).GetField(w[2].Split('.')[1]) ?? throw new ArgumentException("unknown field: " + w[2]);
                 var target = Find(w[1])?.GetComponent(field.DeclaringType);
                 field.SetValue(target, Convert.ChangeType(string.Join(" ", w.Skip(3)), field.FieldType, CultureInfo.InvariantCulture));
                 break;
