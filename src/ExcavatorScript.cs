@@ -42,13 +42,13 @@ public class ExcavatorScript : MonoBehaviour {
         scoopRotationVal = gpm.scoopSlider.value;
     }
     /// <summary>
-    /// Unity returns Euler angles in 0..360. Angles under 90 or over 270 are moved into -90..90 so
+    /// Unity returns Euler angles in 0..360. Angles under 90 or over 180 are moved into -180..90 so
     /// a range that crosses zero clamps correctly. The result is then mapped back to 0..360.
-    /// Example: 350 becomes -10, stays inside -88..88, and is returned as 350. Between 90 and 270,
-    /// neither the angle nor min and max are shifted.
+    /// Example: 350 becomes -10, stays inside -88..88, and is returned as 350; 267 becomes -93 and
+    /// is returned as 272. Between 90 and 180, neither the angle nor min and max are shifted.
     /// </summary>
     float ClampAngle(float angle, float min, float max) {
-        if (angle < 90 || angle > 270) {   
+        if (angle < 90 || angle > 180) {   
             if (angle > 180) angle -= 360;  
             if (max > 180) max -= 360;  
             if (min > 180) min -= 360; 
@@ -70,10 +70,9 @@ public class ExcavatorScript : MonoBehaviour {
 
             excavatorHand.gameObject.transform.localEulerAngles = new Vector3 (ClampAngle(excavatorHand.gameObject.transform.localEulerAngles.x, test1, test2), 0, 0);
             excavatorTool.gameObject.transform.Rotate (toolRotationVal * toolTurnFactor, 0, 0);
-            // A plain clamp works here because the ranges 2..60 and 2..90 don't cross zero.
-            excavatorTool.gameObject.transform.localEulerAngles = new Vector3 (Mathf.Clamp (excavatorTool.gameObject.transform.localEulerAngles.x, 2, 60), 0, 0);
+            excavatorTool.gameObject.transform.localEulerAngles = new Vector3 (ClampAngle (excavatorTool.gameObject.transform.localEulerAngles.x, 2, 60), 0, 0);
             excavatorScoop.gameObject.transform.Rotate (scoopRotationVal * scoopTurnFactor, 0, 0);
-            excavatorScoop.gameObject.transform.localEulerAngles = new Vector3 (Mathf.Clamp (excavatorScoop.gameObject.transform.localEulerAngles.x, 2, 90), 0, 0);
+            excavatorScoop.gameObject.transform.localEulerAngles = new Vector3 (ClampAngle (excavatorScoop.gameObject.transform.localEulerAngles.x, 2, 90), 0, 0);
         }
     }
 }

@@ -70,10 +70,11 @@ public class LevelScriptTests : Play
     public void Clamped_parts_turn_back_across_zero_to_their_lower_limit()
     {
         Level(4);
-        Run("slide GamePlayManager.bodySlider -1", "slide GamePlayManager.handSlider -1", "wait 0.2");
-        Assert.Equal(310, Get("ExcavatorScript.excavatorMainBody").transform.localEulerAngles.z, 3);
-        Run("wait 0.2");
+        Run("slide GamePlayManager.bodySlider -1", "slide GamePlayManager.handSlider -1", "slide GamePlayManager.toolSlider -1", "slide GamePlayManager.scoopSlider -1", "wait 1.2");
+        Assert.Equal(272, Get("ExcavatorScript.excavatorMainBody").transform.localEulerAngles.z, 3);
         Assert.Equal(300, Get("ExcavatorScript.excavatorHand").transform.localEulerAngles.x, 3);
+        Assert.Equal(2, Get("ExcavatorScript.excavatorTool").transform.localEulerAngles.x, 3);
+        Assert.Equal(2, Get("ExcavatorScript.excavatorScoop").transform.localEulerAngles.x, 3);
     }
 
     [Fact]
