@@ -132,6 +132,7 @@ public class DestinationPoint : MonoBehaviour {
                 gameObject.GetComponent<MeshRenderer>().materials = levelMaterials;
 
                 GameConstants.parkingCount++;
+                oneTimeCheck = true;
             }
         }
 

@@ -129,7 +129,9 @@ public class DestinationPointTests : Play
         Run("trigger basket truck", "wait 0.06");
         Assert.False(Shown("basket.dumperParticles"));
         Run("trigger street stand", "wait 0.04");
-        Assert.True(Shown("CraneAnimations.dumpTruckParticles"));
+        Assert.False(Shown("CraneAnimations.dumpTruckParticles"));
+        Assert.Equal(1, GameConstants.parkingCount);
+        Get("CraneAnimations.dumpTruckParticles").SetActive(true);
         Run("click DestinationPoint.test");
         Assert.False(Shown("CraneAnimations.dumpTruckParticles"));
     }
