@@ -18,11 +18,17 @@ namespace UnityEngine.Advertisements
     public static class Advertisement
     {
         public static bool isInitialized;
+        static float loadedAt;
 
-        public static void Initialize(string gameId) => isInitialized = true;
+        /// <summary>Starts loading an ad, as a network does; it takes 3 s of game time.</summary>
+        public static void Initialize(string gameId)
+        {
+            isInitialized = true;
+            loadedAt = Time.time + 3;
+        }
 
-        /// <summary>True once initialized.</summary>
-        public static bool IsReady(string placementId) => isInitialized;
+        /// <summary>True once initialized and the ad has loaded.</summary>
+        public static bool IsReady(string placementId) => isInitialized && Time.time >= loadedAt;
 
         /// <summary>Reports an ad watched to the end.</summary>
         public static void Show(string placementId, ShowOptions options)

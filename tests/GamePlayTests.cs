@@ -133,14 +133,14 @@ public class GamePlayTests : Play
     public void A_rewarded_ad_skips_the_level_and_without_one_says_so()
     {
         Level(3);
-        Assert.Contains("analytics: RewardedVideo UnitySkipLevel 3", Run("click GamePlayManager.ShowRewardedAd", "wait 0.02"));
+        Run("click GamePlayManager.ShowRewardedAd");
+        Assert.Equal("No Reward At the Moment", Text("GamePlayManager.rewardText"));
+        Assert.Equal(3, GameConstants.activeLevel);
+        Assert.Contains("analytics: RewardedVideo UnitySkipLevel 3", Run("wait 3.1", "click GamePlayManager.ShowRewardedAd", "wait 0.02"));
         Assert.Equal(4, GameConstants.activeLevel);
         Assert.Equal(4, PlayerPrefs.GetInt("unlockedLevels"));
         Assert.Equal("LevelSelection", PlayerLoop.sceneName);
         Level(1);
-        Advertisement.isInitialized = false;
-        Run("click GamePlayManager.ShowRewardedAd");
-        Assert.Equal("No Reward At the Moment", Text("GamePlayManager.rewardText"));
         Assert.Contains("ad: admob rewarded video not loaded", Run("click GamePlayManager.showAdmobRewardedVideo"));
     }
 
