@@ -95,6 +95,8 @@ public static class Host
         if (o.GetComponent<Rigidbody>() is Rigidbody body) shown.Add((body.isKinematic ? "kinematic" : "free") + ", velocity " + body.velocity);
         if (o.GetComponent<Animator>() is Animator animator && (animator.bools.Count > 0 || animator.speed != 1))
             shown.Add("animator speed " + animator.speed + " " + string.Join(" ", animator.bools.Select(p => p.Key + "=" + p.Value)));
+        if (o.GetComponent<Animator>() is Animator hand && (hand.rightHandWeight != 0 || hand.rightHandPosition != Vector3.zero)) shown.Add("right hand IK " + hand.rightHandPosition + ", weight " + hand.rightHandWeight);
+        if (o.GetComponent<Timer>() is Timer timer) shown.Add("time left " + timer.timeLeft.ToString("0.##", CultureInfo.InvariantCulture));
         if (o.GetComponent<AudioSource>() is AudioSource audio) shown.Add((audio.isPlaying ? "playing" : "silent") + ", volume " + audio.volume);
         if (o.GetComponent<iTween>() is iTween fade) shown.Add("fade " + fade.level.ToString("0.##", CultureInfo.InvariantCulture));
         if (o.GetComponent<Behaviour>() is Behaviour behaviour && !behaviour.enabled) shown.Add("disabled");
