@@ -41,7 +41,7 @@ namespace UnityEngine
             foreach (var o in objects) o.destroyed = true;
             objects.Clear(); invokes.Clear(); destroys.Clear(); coroutines.Clear(); contacts.Clear();
             loading = null;
-            Debug.last = null;
+            Debug.lastFrame.Clear(); Debug.thisFrame.Clear();
             sceneName = name;
             sceneBuilder(name);
             WakeUp();
@@ -73,6 +73,7 @@ namespace UnityEngine
         {
             Time.deltaTime = frameTime * Time.timeScale;
             Time.time += Time.deltaTime;
+            (Debug.lastFrame, Debug.thisFrame) = (Debug.thisFrame, new HashSet<string>());
             keysUp = keysReleased;
             keysReleased = new HashSet<string>();
             WakeUp();

@@ -217,14 +217,14 @@ namespace UnityEngine
 
     public static class Debug
     {
-        internal static string last;
+        internal static HashSet<string> lastFrame = new HashSet<string>(), thisFrame = new HashSet<string>();
 
-        /// <summary>Prints to standard output; a line that repeats the one before in the same scene is collapsed, as Unity's console can.</summary>
+        /// <summary>Prints to standard output. A line already printed in this frame or the last one is
+        /// collapsed, as Unity's console can, so a script that logs every frame prints only changes.</summary>
         public static void Log(object message)
         {
             var line = message?.ToString();
-            if (line != last) Console.WriteLine(line);
-            last = line;
+            if (thisFrame.Add(line) && !lastFrame.Contains(line)) Console.WriteLine(line);
         }
 
         public static void LogError(object message) => Log("error: " + message);
