@@ -226,29 +226,13 @@ public class GamePlayManager : MonoBehaviour
     /// </summary>
     public void toggleCutter(bool val)
     {
-        if (val)
-        {
-            GameConstants.cutterCheck = true;
-            cutterSound.Play();
-        }
-        else
-        {
-            GameConstants.cutterCheck = false;
-            cutterSound.Stop();
-        }
+        GameConstants.cutterCheck = val;
+        if (val) cutterSound.Play(); else cutterSound.Stop();
     }
     public void toggleDriller(bool val)
     {
-        if (val)
-        {
-            GameConstants.drillerCheck = true;
-            drillSound.Play();
-        }
-        else
-        {
-            GameConstants.drillerCheck = false;
-            drillSound.Stop();
-        }
+        GameConstants.drillerCheck = val;
+        if (val) drillSound.Play(); else drillSound.Stop();
     }
     /// <summary>
     /// After each call, steeringCheck is the opposite of useSteeringWheelForSteering.
