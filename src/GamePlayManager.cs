@@ -378,13 +378,15 @@ public class GamePlayManager : MonoBehaviour
         {
             countText.text = GameConstants.parkingCount + " / 15";
         }
-        // Turns fail or complete flags set by other scripts into a panel. oneTimeCheck limits this
-        // to once per scene.
+        // Turns fail or complete flags set by other scripts into a panel. GameOver and LevelComplete
+        // run only while their flag is clear, and set oneTimeCheck, which limits this to once per scene.
         if (GameConstants.isLevelFail && !oneTimeCheck) {
+            GameConstants.isLevelFail = false;
             GameOver ();
             oneTimeCheck = true;
         }
         if (GameConstants.isLevelComplete && !oneTimeCheck) {
+            GameConstants.isLevelComplete = false;
             LevelComplete ();
             oneTimeCheck = true;
         }
@@ -598,6 +600,7 @@ public class GamePlayManager : MonoBehaviour
             TsAdsManager.ShowUnityAd();
 
             GameConstants.isLevelFail = true;
+            oneTimeCheck = true;
         }
     }
     public void LevelComplete()
@@ -617,6 +620,7 @@ public class GamePlayManager : MonoBehaviour
           
 
             GameConstants.isLevelComplete = true;
+            oneTimeCheck = true;
         }
     }
 

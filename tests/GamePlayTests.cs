@@ -88,22 +88,30 @@ public class GamePlayTests : Play
         Assert.Contains("analytics: level fail 1", printed);
         Assert.Contains("ad: unity video", printed);
         Time.timeScale = 1;
-        Run("click GamePlayManager.toggleConfirmPanel true", "click GamePlayManager.GameOver");
+        Run("click GamePlayManager.toggleConfirmPanel true", "click GamePlayManager.GameOver", "wait 0.02");
         Assert.False(Shown("GamePlayManager.levelFailPanel"));
         Assert.Equal(1, Time.timeScale);
+        Level(1);
+        GameConstants.isLevelFail = true;
+        Run("wait 0.02");
+        Assert.True(Shown("GamePlayManager.levelFailPanel") && Time.timeScale == 0);
     }
 
     [Fact]
     public void Completing_unlocks_the_next_level_once_and_logs_the_completed_one()
     {
         Level(1);
-        var printed = Run("click GamePlayManager.LevelComplete", "click GamePlayManager.LevelComplete");
+        var printed = Run("click GamePlayManager.LevelComplete", "click GamePlayManager.LevelComplete", "wait 0.02");
         Assert.True(Shown("GamePlayManager.levelCompletePanel") && Time.timeScale == 0);
         Assert.Equal(2, GameConstants.activeLevel);
         Assert.Equal(2, PlayerPrefs.GetInt("unlockedLevels"));
         Assert.Equal(1, GameConstants.rateUsCount);
         Assert.Contains("analytics: level complete 1", printed);
         Assert.Contains("ad: chartboost interstitial", printed);
+        Level(2);
+        GameConstants.isLevelComplete = true;
+        Run("wait 0.02");
+        Assert.True(Shown("GamePlayManager.levelCompletePanel") && GameConstants.activeLevel == 3);
     }
 
     [Fact]
