@@ -270,8 +270,7 @@ public class GamePlayManager : MonoBehaviour
     /// </summary>
     public void logGameTime()
     {
-        float timePlayed=Time.time;
-        float minPlayed = timePlayed/60;
+        float minPlayed = Time.time/60;
         print ("min: " + minPlayed);
         if (minPlayed > 5) {
             Analytics.LogEvent ("GamePlay", "MinutesPlayed:GreaterThanFive",minPlayed );

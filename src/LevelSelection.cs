@@ -209,9 +209,7 @@ public class LevelSelection : MonoBehaviour
     {
         btnSound.Play();
         btnPressed = true;
-        bool flag = false;
-        flag = checkIfLocked(num);
-        if (flag)
+        if (checkIfLocked(num))
         {
             GameConstants.activeLevel = num;
         }
