@@ -52,7 +52,7 @@ public class MyWayPoint : MonoBehaviour
 						}
 					}
 				} else {
-					num = UnityEngine.Random.Range (0, path.transform.childCount);
+					num = Random.Range (0, path.transform.childCount);
 				}
 			}
 		}

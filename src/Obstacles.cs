@@ -23,7 +23,7 @@ public class Obstacles : MonoBehaviour
                 gpm.crashSound.Play();
             if (isAnimator)
             {
-                MonoBehaviour.print("stop");
+                print("stop");
 
                 gameObject.GetComponentInParent<Animator>().speed = 0;
             }
