@@ -446,14 +446,14 @@ public class GamePlayManager : MonoBehaviour
         player.GetComponent<Rigidbody>().isKinematic = false;
         // pauseCheck stays true for 0.4 s after resuming. The Invoke runs on scaled time, which is
         // back to 1 by the next line.
-        Invoke("testing1",0.4f);
+        Invoke("clearPauseCheck",0.4f);
         listener.enabled = true;
         BtnSound.Play ();
         Time.timeScale = 1;
         updateCheck = true;
         pausePanel.SetActive (false);
     }
-    public void testing1(){
+    public void clearPauseCheck(){
 		GameConstants.pauseCheck = false;
     	
     }
