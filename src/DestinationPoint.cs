@@ -12,7 +12,7 @@ public class DestinationPoint : MonoBehaviour {
 	public GameObject dumperParticles;
 	public GameObject snowParticles;
     
-	float countdown = 1f;
+	float contactTimer = 1f;
 	bool updateCheck;
 	bool oneTimeCheck;
 	bool completeTimeCheck;
@@ -50,9 +50,9 @@ public class DestinationPoint : MonoBehaviour {
 				gpm.ca.drillerParticles.SetActive(true);
 			}
 
-            // The timer persists across contacts because OnCollisionExit never resets countdown;
+            // The timer persists across contacts because OnCollisionExit never resets contactTimer;
             // only the particle state is cleared on exit.
-            if (countdown >= 6f) {
+            if (contactTimer >= 6f) {
 				if (!oneTimeCheck) {
 					// Unparenting lets the burst outlive this stone, which is destroyed just
 					// below.
@@ -78,17 +78,17 @@ public class DestinationPoint : MonoBehaviour {
 				}
             }
             else {
-                // Growth is proportional to countdown itself, so it compounds roughly like e^t
+                // Growth is proportional to contactTimer itself, so it compounds roughly like e^t
                 // from 1 to 6. That takes about ln 6 ≈ 1.8 seconds of continuous contact, not
                 // five.
-                countdown += countdown * Time.deltaTime;
+                contactTimer += contactTimer * Time.deltaTime;
             }            
 		} 
 
         if (gameObject.tag == "roller" && other.gameObject.tag == "Player") {
             // Same compounding timer as the stone branch, but oneTimeCheck is never set here, so
             // Destroy is the only guard against counting twice.
-            if (countdown >= 6f) {
+            if (contactTimer >= 6f) {
                 if (!oneTimeCheck) {
                     nextDestination.SetActive(true);
                     GameConstants.parkingCount++;
@@ -96,7 +96,7 @@ public class DestinationPoint : MonoBehaviour {
                 }
             }
             else {
-                countdown += countdown * Time.deltaTime;
+                contactTimer += contactTimer * Time.deltaTime;
             }
         }
     }
