@@ -9,7 +9,7 @@ public static class GameConstants
     public static int activeLevel = 1;
     public static int activeCharacter = 1;
     public static int parkingCount = 0;
-    public static int bombCount = 0;
+    public static int offsetUpCheck = 0;
     public static int rateUsCount = 0;
     public static int toggleAdCheck = 1;
     public static int hitCount=0;
@@ -45,7 +45,7 @@ public static class GameConstants
    
     public static int enemyDeadCount = 0;
     public static int sandCount = 0;
-    public static int bulletCount = 0;
+    public static int offsetDownCheck = 0;
 
     public static bool isAlert = false;
     public static bool isTruckActive = false;

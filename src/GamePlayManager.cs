@@ -120,8 +120,8 @@ public class GamePlayManager : MonoBehaviour
 
     }
     /// <summary>
-    /// Only for characters 4, 11 and 12. bombCount = 1 tells Update to scroll the tracks one way.
-    /// Letting go makes the body kinematic, which stops the vehicle.
+    /// Only for characters 4, 11 and 12. offsetUpCheck = 1 tells Update to scroll the tracks one
+    /// way. Letting go makes the body kinematic, which stops the vehicle.
     /// </summary>
     public void offsetUp(bool val)
     {
@@ -129,7 +129,7 @@ public class GamePlayManager : MonoBehaviour
         {
             if (val)
             {
-                GameConstants.bombCount = 1;
+                GameConstants.offsetUpCheck = 1;
                 for(int i=0; i < ca.roadDestroyertyres.Length; i++)
                 {
                     ca.roadDestroyertyres[i].GetComponent<AutoMoveAndRotate>().enabled = true;
@@ -142,7 +142,7 @@ public class GamePlayManager : MonoBehaviour
             }
             else
             {
-                GameConstants.bombCount = 0;
+                GameConstants.offsetUpCheck = 0;
                 for (int i = 0; i < ca.roadDestroyertyres.Length; i++)
                 {
                     ca.roadDestroyertyres[i].GetComponent<AutoMoveAndRotate>().enabled = false;
@@ -157,7 +157,7 @@ public class GamePlayManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Mirror of offsetUp, using bulletCount for the opposite scroll direction.
+    /// Mirror of offsetUp, using offsetDownCheck for the opposite scroll direction.
     /// </summary>
     public void offsetDon(bool val)
     {
@@ -165,7 +165,7 @@ public class GamePlayManager : MonoBehaviour
         {
             if (val)
             {
-                GameConstants.bulletCount = 1;
+                GameConstants.offsetDownCheck = 1;
                 for (int i = 0; i < ca.roadDestroyertyres.Length; i++)
                 {
                     ca.roadDestroyertyres[i].GetComponent<AutoMoveAndRotate>().enabled = true;
@@ -179,7 +179,7 @@ public class GamePlayManager : MonoBehaviour
             }
             else
             {
-                GameConstants.bulletCount = 0;
+                GameConstants.offsetDownCheck = 0;
                 for (int i = 0; i < ca.roadDestroyertyres.Length; i++)
                 {
                     ca.roadDestroyertyres[i].GetComponent<AutoMoveAndRotate>().enabled = false;
@@ -319,14 +319,14 @@ public class GamePlayManager : MonoBehaviour
         float offset = scrollSpeed * Time.time;
 
         if (GameConstants.activeCharacter == 11 || GameConstants.activeCharacter == 12) {
-            if (GameConstants.bombCount == 1) {
+            if (GameConstants.offsetUpCheck == 1) {
                 ca.roadDestroyerTracks [0].GetComponent<MeshRenderer> ().material.mainTextureOffset = new Vector2 (-(offset - 0.01f), 0);
                 ca.roadDestroyerTracks [1].GetComponent<MeshRenderer> ().material.mainTextureOffset = new Vector2 (-(offset - 0.01f), 0);
                 ca.roadCreatorTracks [0].GetComponent<MeshRenderer> ().material.mainTextureOffset = new Vector2 (-(offset - 0.01f), 0);
                 ca.roadCreatorTracks [1].GetComponent<MeshRenderer> ().material.mainTextureOffset = new Vector2 (-(offset - 0.01f), 0);
             }
             // If both counts are 1, this branch writes last and its direction is what shows.
-            if (GameConstants.bulletCount == 1) {
+            if (GameConstants.offsetDownCheck == 1) {
                 ca.roadDestroyerTracks [0].GetComponent<MeshRenderer> ().material.mainTextureOffset = new Vector2 ((offset + 0.01f), 0);
                 ca.roadDestroyerTracks [1].GetComponent<MeshRenderer> ().material.mainTextureOffset = new Vector2 ((offset + 0.01f), 0);
                 ca.roadCreatorTracks [0].GetComponent<MeshRenderer> ().material.mainTextureOffset = new Vector2 ((offset + 0.01f), 0);

@@ -23,7 +23,7 @@ public abstract class Play
         GameConstants.activeLevel = 1;
         GameConstants.activeCharacter = 1;
         GameConstants.rateUsCount = 0;
-        GameConstants.bombCount = GameConstants.bulletCount = 0;
+        GameConstants.offsetUpCheck = GameConstants.offsetDownCheck = 0;
         GameConstants.policyPanelOn = GameConstants.entryCheck = false;
         Host.Start();
     }
