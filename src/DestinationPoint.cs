@@ -31,12 +31,12 @@ public class DestinationPoint : MonoBehaviour {
 	}
 
     public void OnCollisionEnter(Collision other) {
-		// snowCheck and basketCheck alternate between scoop and dump. Touching sand sets snowCheck
-		// so that the next basket contact counts as a dump.
-		if (gameObject.tag == "sand" && other.gameObject.tag == "Player" && !GameConstants.snowCheck) {
+		// scoopFullCheck and basketCheck alternate between scoop and dump. Touching sand sets
+		// scoopFullCheck so that the next basket contact counts as a dump.
+		if (gameObject.tag == "sand" && other.gameObject.tag == "Player" && !GameConstants.scoopFullCheck) {
 			gpm.ca.excavatorGold.SetActive(true);
             GameConstants.basketCheck = false;
-            GameConstants.snowCheck = true;
+            GameConstants.scoopFullCheck = true;
 			Destroy(gameObject);
 		}
     }
@@ -182,16 +182,16 @@ public class DestinationPoint : MonoBehaviour {
                 GameConstants.parkingCount++;
             }
             GameConstants.basketCheck = true;
-            GameConstants.snowCheck = false;
+            GameConstants.scoopFullCheck = false;
         }
 
-        // A scoop is taken only after a dump has cleared snowCheck. Each scoop shrinks the gravel
-        // pile by 0.0007 on every axis.
-        if (gameObject.tag == "stand" && other.gameObject.tag == "scoop" && !GameConstants.snowCheck) {
+        // A scoop is taken only after a dump has cleared scoopFullCheck. Each scoop shrinks the
+        // gravel pile by 0.0007 on every axis.
+        if (gameObject.tag == "stand" && other.gameObject.tag == "scoop" && !GameConstants.scoopFullCheck) {
             gpm.lm.level3Gravel.transform.localScale = new Vector3(gpm.lm.level3Gravel.transform.localScale.x - 0.0007f, gpm.lm.level3Gravel.transform.localScale.y - 0.0007f, gpm.lm.level3Gravel.transform.localScale.z - 0.0007f);
             gpm.ca.excavatorScoopSand.SetActive(true);
             GameConstants.basketCheck = false;
-            GameConstants.snowCheck = true;
+            GameConstants.scoopFullCheck = true;
         }
 
         if (gameObject.tag == "wall" && other.gameObject.tag == "Player") {

@@ -65,7 +65,7 @@ public static class GameConstants
 
     public static bool cutterCheck = false;
     public static bool drillerCheck = false;
-    public static bool snowCheck = false;
+    public static bool scoopFullCheck = false;
     public static bool basketCheck = false;
     public static bool policyPanelOn=false;
 

@@ -90,7 +90,7 @@ public class GamePlayManager : MonoBehaviour
         GameConstants.cutterCheck = false;
         GameConstants.drillerCheck = false;
         GameConstants.basketCheck = false;
-        GameConstants.snowCheck = false;
+        GameConstants.scoopFullCheck = false;
 		GameConstants.parkingCount = 0;
 
 		if (GameConstants.activeLevel == 9) {
