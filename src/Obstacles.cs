@@ -42,10 +42,10 @@ public class Obstacles : MonoBehaviour
 	public void changeMaterial ()
 	{
 		gameObject.GetComponent <MeshRenderer> ().material = materialToRender;
-        Invoke("changeMaterial2", 0.5f);
+        Invoke("restoreMaterial", 0.5f);
     }
 
-    public void changeMaterial2()
+    public void restoreMaterial()
     {
         gameObject.GetComponent<MeshRenderer>().material = objectMaterial;
         Invoke("changeMaterial", 0.5f);
