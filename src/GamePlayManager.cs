@@ -341,7 +341,6 @@ public class GamePlayManager : MonoBehaviour
             countText.text = GameConstants.parkingCount + " / 15";
             if (GameConstants.parkingCount >= 15 && !oneTimeCheck) {
                 LevelComplete ();
-                oneTimeCheck = true;
             }
         }
         if (GameConstants.activeLevel == 3 && !GameConstants.isLevelComplete) {
@@ -352,7 +351,6 @@ public class GamePlayManager : MonoBehaviour
             countText.text = GameConstants.parkingCount + " / 60";
             if (GameConstants.parkingCount >= 60 && !oneTimeCheck) {
                 LevelComplete();
-                oneTimeCheck = true;
             }
         }
         if (GameConstants.activeLevel == 5 && !GameConstants.isLevelComplete)
@@ -361,7 +359,6 @@ public class GamePlayManager : MonoBehaviour
             if (GameConstants.parkingCount == 12 && !oneTimeCheck)
             {
                 LevelComplete();
-                oneTimeCheck = true;
             }
         }
         if (GameConstants.activeLevel == 6 && !GameConstants.isLevelComplete)
@@ -370,7 +367,6 @@ public class GamePlayManager : MonoBehaviour
             if (GameConstants.parkingCount >= 15 && !oneTimeCheck)
             {
                 LevelComplete();
-                oneTimeCheck = true;
             }
         }
         if (GameConstants.activeLevel == 7 && !GameConstants.isLevelComplete)
@@ -378,16 +374,15 @@ public class GamePlayManager : MonoBehaviour
             countText.text = GameConstants.parkingCount + " / 15";
         }
         // Turns fail or complete flags set by other scripts into a panel. GameOver and LevelComplete
-        // run only while their flag is clear, and set oneTimeCheck, which limits this to once per scene.
+        // run only while their flag is clear, and set oneTimeCheck, which limits this to once per
+        // scene.
         if (GameConstants.isLevelFail && !oneTimeCheck) {
             GameConstants.isLevelFail = false;
             GameOver ();
-            oneTimeCheck = true;
         }
         if (GameConstants.isLevelComplete && !oneTimeCheck) {
             GameConstants.isLevelComplete = false;
             LevelComplete ();
-            oneTimeCheck = true;
         }
     }
     /// <summary>
