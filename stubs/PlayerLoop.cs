@@ -73,7 +73,7 @@ namespace UnityEngine
         {
             Time.deltaTime = frameTime * Time.timeScale;
             Time.time += Time.deltaTime;
-            (Debug.lastFrame, Debug.thisFrame) = (Debug.thisFrame, new HashSet<string>());
+            (Debug.lastFrame, Debug.thisFrame) = (Debug.thisFrame, Debug.lastFrame); Debug.thisFrame.Clear();
             keysUp = keysReleased;
             keysReleased = new HashSet<string>();
             WakeUp();
