@@ -93,9 +93,10 @@ public static class Host
         if (o.transform.eulerAngles != Vector3.zero) shown.Add("euler " + o.transform.eulerAngles);
         if (o.transform.localScale != Vector3.one) shown.Add("scale " + o.transform.localScale);
         if (o.GetComponent<Rigidbody>() is Rigidbody body) shown.Add((body.isKinematic ? "kinematic" : "free") + ", velocity " + body.velocity);
-        if (o.GetComponent<Animator>() is Animator animator && (animator.bools.Count > 0 || animator.speed != 1))
+        var animator = o.GetComponent<Animator>();
+        if (animator != null && (animator.bools.Count > 0 || animator.speed != 1))
             shown.Add("animator speed " + animator.speed + " " + string.Join(" ", animator.bools.Select(p => p.Key + "=" + p.Value)));
-        if (o.GetComponent<Animator>() is Animator hand && (hand.rightHandWeight != 0 || hand.rightHandPosition != Vector3.zero)) shown.Add("right hand IK " + hand.rightHandPosition + ", weight " + hand.rightHandWeight);
+        if (animator != null && (animator.rightHandWeight != 0 || animator.rightHandPosition != Vector3.zero)) shown.Add("right hand IK " + animator.rightHandPosition + ", weight " + animator.rightHandWeight);
         if (o.GetComponent<Timer>() is Timer timer) shown.Add("time left " + timer.timeLeft.ToString("0.##", CultureInfo.InvariantCulture));
         if (o.GetComponent<AudioSource>() is AudioSource audio) shown.Add((audio.isPlaying ? "playing" : "silent") + ", volume " + audio.volume);
         if (o.GetComponent<iTween>() is iTween fade) shown.Add("fade " + fade.level.ToString("0.##", CultureInfo.InvariantCulture));
